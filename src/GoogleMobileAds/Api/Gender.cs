@@ -1,0 +1,12 @@
+/*
+ * Gender values, with Unknown first so it is the default.
+ */
+namespace GoogleMobileAds.Api
+{
+    public enum Gender
+    {
+        Unknown,
+        Male,
+        Female
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+#if UNITY_EDITOR
+#endif
+
+public enum OSNotificationPermission {
+   NotDetermined,
+   Denied,
+   Authorized
+};
