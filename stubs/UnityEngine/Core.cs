@@ -85,9 +85,6 @@ public class Object
 		}
 		obj.destroyed = true;
 	}
-
-	public override bool Equals(object other) => base.Equals(other);
-	public override int GetHashCode() => base.GetHashCode();
 }
 
 public sealed class GameObject : Object
@@ -157,7 +154,6 @@ public class Component : Object
 	[NonSerialized] public GameObject gameObject;
 	public Transform transform => gameObject.transform;
 	public override string name { get => gameObject.name; set => gameObject.name = value; }
-	public string tag => gameObject.tag;
 	public T GetComponent<T>() => gameObject.GetComponent<T>();
 	public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 	public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
