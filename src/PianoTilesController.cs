@@ -106,8 +106,9 @@ public class PianoTilesController : MonoBehaviour {
 		}
 		if(rows[currentFirstRow].GetComponent<RectTransform>().localPosition.y <= losingPosition + rows[currentFirstRow].GetLength()*tileHeight/2f){
 			Debug.Log(rows[currentFirstRow].GetComponent<RectTransform>().localPosition.y);
-			if(!rows[currentFirstRow].IsCompleted()){
+			if(running && !rows[currentFirstRow].IsCompleted()){
 				running = false;
+				CancelInvoke("Failed");
 				song.StopSong();
 				StartCoroutine(MoveUp());
 			}
@@ -138,6 +139,7 @@ public class PianoTilesController : MonoBehaviour {
 		}
 	}
 	public void Failed(){
+		CancelInvoke("Failed");
 		input.SetActive(false);
 		running = false;
 		song.StopSong();

@@ -84,6 +84,7 @@ public class TilesRow : MonoBehaviour {
 		}
 	}
 	public void CreateFirstRow(PianoTilesController controller, int blackTilePos, int length){
+		blackTile = blackTilePos;
 		lengthInTiles = length;
 		this.controller = controller;
 		for(int i = 0; i < 4; i++){

@@ -154,6 +154,8 @@ public class GameTests : PlayerTest
 		Assert.True(At<AudioSource>("MorningWaltz(Clone)").isPlaying);
 		Assert.Equal(("3", "Best 3"), (TextAt("Canvas/GameOver/Score"), TextAt("Canvas/GameOver/Best")));
 		Assert.Equal((3, 8), (Pref("song0m0"), Pref("totalScore")));
+		Assert.DoesNotContain("Interstitial", Do("wait 41"));
+		Assert.Equal("Best 3", TextAt("Canvas/GameOver/Best"));
 		PlayerPrefs.SetInt("bMusic", 0);
 		Do("click Canvas/GameOver/Replay", "wait 0.1");
 		Assert.Equal("0", TextAt("Canvas/Score"));

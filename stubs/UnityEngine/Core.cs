@@ -170,7 +170,9 @@ public class MonoBehaviour : Behaviour
 
 	public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartRoutine(this, routine);
 
-	public void Invoke(string methodName, float time) => StartCoroutine(InvokeAfter(methodName, time));
+	public void Invoke(string methodName, float time) => EngineHost.StartRoutine(this, InvokeAfter(methodName, time), methodName);
+
+	public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
 
 	IEnumerator InvokeAfter(string methodName, float time)
 	{

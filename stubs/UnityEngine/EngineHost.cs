@@ -23,7 +23,7 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		class Routine { public MonoBehaviour owner; public IEnumerator body; public double resumeAt; public int resumeFrame; }
+		class Routine { public MonoBehaviour owner; public IEnumerator body; public double resumeAt; public int resumeFrame; public string invoke; }
 
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		static readonly List<Routine> routines = new List<Routine>();
@@ -109,13 +109,15 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator body)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator body, string invoke = null)
 		{
-			var r = new Routine { owner = owner, body = body };
+			var r = new Routine { owner = owner, body = body, invoke = invoke };
 			routines.Add(r);
 			Step(r);
 			return new Coroutine();
 		}
+
+		internal static void CancelInvoke(MonoBehaviour owner, string methodName) => routines.RemoveAll(r => r.owner == owner && r.invoke == methodName);
 
 		static void Step(Routine r)
 		{
