@@ -14,7 +14,7 @@ public class GameTests : PlayerTest
 	void LoseWithThree() => Do("down " + C + "row0/tile1", "down " + C + "row1/tile3", "down " + C + "row2/tile0", "down " + C + "row3/tile0");
 
 	[Fact]
-	public void J11_GameShowsTitleBestAndWaitsForTheFirstTile()
+	public void GameShowsTitleBestAndWaitsForTheFirstTile()
 	{
 		PlayerPrefs.SetInt("song0m0", 5);
 		Play(0, "Classic");
@@ -28,7 +28,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J11_TestModePlaysTheSceneSong()
+	public void TestModePlaysTheSceneSong()
 	{
 		Environment.SetEnvironmentVariable("PIANO_TEST_MODE", "1");
 		Play(0, "Classic");
@@ -37,7 +37,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J12_TappingScoresStartsSongAndScrollsFasterEachLoop()
+	public void TappingScoresStartsSongAndScrollsFasterEachLoop()
 	{
 		Play(0, "Classic");
 		Do("down " + C + "row0/tile1");
@@ -52,7 +52,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J13_LongTileScoresTheTilesHeldAndPerfect()
+	public void LongTileScoresTheTilesHeldAndPerfect()
 	{
 		Play(0, "Classic");
 		var path = PlayUntil("row7");
@@ -70,7 +70,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J14_EmptyTileFailsAndBlocksInput()
+	public void EmptyTileFailsAndBlocksInput()
 	{
 		Play(0, "Classic");
 		LoseWithThree();
@@ -82,7 +82,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J14_PassedTileStopsSongMovesRowsBackAndFails()
+	public void PassedTileStopsSongMovesRowsBackAndFails()
 	{
 		Play(0, "Classic");
 		Do("down " + C + "row0/tile1", "wait 2");
@@ -94,7 +94,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J14_SongEndEndsTheGame()
+	public void SongEndEndsTheGame()
 	{
 		Play(2, "Classic");
 		Bot(12.3f);
@@ -107,7 +107,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J15_TrialRunsAtTopSpeedForThirtySeconds()
+	public void TrialRunsAtTopSpeedForThirtySeconds()
 	{
 		Play(0, "Trial");
 		Assert.Equal(1, Pref("mode"));
@@ -125,7 +125,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J16_BombRowsAreSkippedNeverTwiceInARowAndEndTheGame()
+	public void BombRowsAreSkippedNeverTwiceInARowAndEndTheGame()
 	{
 		Play(0, "Bomb");
 		Assert.Equal(2, Pref("mode"));
@@ -143,7 +143,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J17_GameOverShowsScoreSavesBestAndTotal()
+	public void GameOverShowsScoreSavesBestAndTotal()
 	{
 		PlayerPrefs.SetInt("song1m0", 5);
 		PlayerPrefs.SetInt("totalScore", 5);
@@ -168,7 +168,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J18_ShareSavesTheScreenAndSharesTheTotal()
+	public void ShareSavesTheScreenAndSharesTheTotal()
 	{
 		Play(0, "Classic");
 		LoseWithThree();
@@ -181,7 +181,7 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
-	public void J19_BackKeyShowsTheAdThenQuits()
+	public void BackKeyShowsTheAdThenQuits()
 	{
 		Play(0, "Classic");
 		Assert.Contains("[StartApp] ad shown", Do("key escape"));

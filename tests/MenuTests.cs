@@ -9,7 +9,7 @@ public class MenuTests : PlayerTest
 	const string Songs = "Canvas/ScrollView/Songs/", Favorites = "Canvas/ScrollView/Favorites/";
 
 	[Fact]
-	public void J1_SplashRecordsConsentShowsAdAndLoadsMenu()
+	public void SplashRecordsConsentShowsAdAndLoadsMenu()
 	{
 		long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 		var said = Do("show");
@@ -23,7 +23,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void J2_PushIsSetUp()
+	public void PushIsSetUp()
 	{
 		var said = Do("show");
 		Assert.Contains("[OneSignal] start YOUR_ONESIGNAL_APP_ID", said);
@@ -32,7 +32,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void J3_ListsShowEverySongAndTheTotal()
+	public void ListsShowEverySongAndTheTotal()
 	{
 		PlayerPrefs.SetInt("totalScore", 42);
 		Menu();
@@ -46,7 +46,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void J4_MusicToggleStopsPlaysAndIsRemembered()
+	public void MusicToggleStopsPlaysAndIsRemembered()
 	{
 		Menu();
 		var music = At<AudioSource>("BackgroundMusic");
@@ -63,7 +63,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void J5_SamplePlaysTenSecondsThenMusicGoesOn()
+	public void SamplePlaysTenSecondsThenMusicGoesOn()
 	{
 		Menu();
 		Do("click " + Songs + "0/Sample");
@@ -78,7 +78,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void J6_FavouritesAreAddedShownRemovedAndRemembered()
+	public void FavouritesAreAddedShownRemovedAndRemembered()
 	{
 		Menu();
 		Do("click " + Songs + "1/Heart", "click Canvas/FavoritesTab");
@@ -100,7 +100,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void J7_RewardSongPlaysTwiceThenAsksForAnAd()
+	public void RewardSongPlaysTwiceThenAsksForAnAd()
 	{
 		Menu();
 		Do("click " + Songs + "1");
@@ -119,7 +119,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void J7_WithNoAdReadyTheNoAdPanelShows()
+	public void WithNoAdReadyTheNoAdPanelShows()
 	{
 		Environment.SetEnvironmentVariable("ADS_NO_FILL", "1");
 		PlayerPrefs.SetInt("CanPlay", 0);
@@ -132,7 +132,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void J8_ModeLoadsGameAndBackKeyClosesOrExits()
+	public void ModeLoadsGameAndBackKeyClosesOrExits()
 	{
 		Menu();
 		Do("click " + Songs + "0", "key escape");
@@ -150,7 +150,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void J9_PagesLinksAndShare()
+	public void PagesLinksAndShare()
 	{
 		Menu();
 		Do("click Canvas/Settings", "click Canvas/SettingsPanel/About");
@@ -167,7 +167,7 @@ public class MenuTests : PlayerTest
 	}
 
 	[Fact]
-	public void J10_BannerShowsInMenuAndHidesOnLeaving()
+	public void BannerShowsInMenuAndHidesOnLeaving()
 	{
 		Assert.Contains("[Ads] banner shown at Bottom", Menu());
 		Assert.Contains("[Ads] banner hidden", Do("click " + Songs + "0", "click Canvas/ModePanel/Classic", "wait 0.1"));
