@@ -40,7 +40,7 @@ public class PianoTile : MonoBehaviour, IPointerDownHandler {
 		anim.Play("Complete");
 		touchEffect.SetActive(true);
 		touchEffect.GetComponent<Animation>().Play();
-		GameObject spark = Instantiate(sparkle,transform);
+		Instantiate(sparkle,transform);
 		scoreText.SetActive(true);
 		scoreText.GetComponent<Animation>().Play();
 		}

@@ -93,7 +93,7 @@ public class TilesRow : MonoBehaviour {
 			if(i != blackTilePos){
 				newTile.GetComponent<PianoTile>().SetEmpty(true);
 			}else{
-				GameObject startText = Instantiate(controller.startText,newTile.transform);
+				Instantiate(controller.startText,newTile.transform);
 			}
 		}
 	}
