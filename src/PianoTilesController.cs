@@ -57,7 +57,7 @@ public class PianoTilesController : MonoBehaviour {
 			rows[i] = newRow.GetComponent<TilesRow>();
 			posInLoop++;
 		}
-		rows[currentTouchableRow].GetComponent<TilesRow>().SetTouchable(true);
+		rows[currentTouchableRow].SetTouchable(true);
 		invisiblePosition = -4f*(tileHeight/2f);
 		losingPosition = -5f*(tileHeight/2f);
 		currentLastRow = rows.Length - 1;
@@ -82,12 +82,12 @@ public class PianoTilesController : MonoBehaviour {
 			score += addScore;
 			uiController.SetScore(score);
 		}
-		rows[currentTouchableRow].GetComponent<TilesRow>().SetTouchable(false);
+		rows[currentTouchableRow].SetTouchable(false);
 		currentTouchableRow++;
 		if(currentTouchableRow > rows.Length-1){
 			currentTouchableRow = 0;
 		}
-		if(rows[currentTouchableRow].GetComponent<TilesRow>().SetTouchable(true)){
+		if(rows[currentTouchableRow].SetTouchable(true)){
 			GetNext(0);
 		}
 	}
