@@ -23,7 +23,7 @@ public class PianoTile : MonoBehaviour, IPointerDownHandler {
 			imgInsideTile.enabled = false;
 		}
 	}
-	public void IsBomb(){
+	public void SetBomb(){
 		isBomb = true;
 		imgInsideTile.enabled = false;
 		bombImg.enabled = true;

@@ -69,7 +69,7 @@ public class TilesRow : MonoBehaviour {
 					controller.addedBomb = true;
 					bombRow = true;
 					completed = true;
-					newTile.GetComponent<PianoTile>().IsBomb();
+					newTile.GetComponent<PianoTile>().SetBomb();
 				}else{
 					controller.addedBomb = false;
 				}
