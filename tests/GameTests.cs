@@ -132,7 +132,7 @@ public class GameTests : PlayerTest
 		var seen = new HashSet<Transform>();
 		var bombs = new List<bool>();
 		for (int i = 0; i < 100; i++, Bot(0.1f))
-			bombs.AddRange(Rows.Where(seen.Add).Select(r => Host.Tile(r.GetChild(0)) + Host.Tile(r.GetChild(1)) + Host.Tile(r.GetChild(2)) + Host.Tile(r.GetChild(3))).Select(s => s.Contains("bomb")));
+			bombs.AddRange(Rows.Where(seen.Add).Select(r => r.Cast<Transform>().Select(Host.Tile).Any(s => s.Contains("bomb"))));
 		Assert.Contains(true, bombs);
 		Assert.DoesNotContain(true, bombs.Zip(bombs.Skip(1), (a, b) => a && b));
 		Assert.True(Shown("EventSystem"));

@@ -67,7 +67,11 @@ public abstract class PlayerTest : IDisposable
 	{
 		var path = Next();
 		if (path == null) return 0;
-		if (At<PianoTile>(path) != null) return Do("down " + path).Length * 0;
+		if (At<PianoTile>(path) != null)
+		{
+			Do("down " + path);
+			return 0;
+		}
 		Do("down " + path, "wait " + hold, "up " + path);
 		return hold;
 	}
